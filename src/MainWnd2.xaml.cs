@@ -1,0 +1,30 @@
+using System.IO.IsolatedStorage;
+using System.Resources;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+using System.Windows.Xps;
+using System.Windows.Xps.Packaging;
+using Gma.QrCodeNet.Encoding;
+using WaterTrans.TypeLoader;
+using Xceed.Wpf.Toolkit;
+using Xceed.Wpf.Toolkit.Primitives;
+
+namespace 名札クリエーター
+{
+    /// <summary>
+    /// MainWnd2.xaml の相互作用ロジック
+    /// </summary>
+    public partial class MainWnd2 : UserControl
+    {
+        /// <summary>
+        /// Holds no logic of its own; the three settings pages are nested in the XAML, each in its
+        /// own tab.
+        /// </summary>
+        public MainWnd2()
+        {
+            // Builds the tab control and its pages.
+            InitializeComponent();
+        }
+    }
+}

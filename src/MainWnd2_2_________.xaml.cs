@@ -1,0 +1,176 @@
+using Xceed.Wpf.Toolkit.Primitives;
+using System.Data;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace 名札クリエーター
+{
+    /// <summary>
+    /// MainWnd2_2.xaml の相互作用ロジック
+    /// </summary>
+    public partial class MainWnd2_2 : UserControl
+    {
+        private bool interrupt = true;
+
+        public MainWindow mainWindow;
+        public int labelNo;
+        private int ww;
+        private int hh;
+        private int xl;
+        private int xr;
+        private int yt;
+        private int yb;
+        private int c1;
+        private int c2;
+
+        public MainWnd2_2()
+        {
+            InitializeComponent();
+        }
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            comboBox1.Focus();
+        }
+        /// <summary>
+        /// Loads one label's settings into the controls. The cached fields are not filled here, so
+        /// the first user edit always differs from the cache and writes all six values.
+        /// </summary>
+        public void DataSet()
+        {
+            if (mainWindow == null) { return; }
+
+            interrupt = false;
+            // The out order is width, height, left, right, top, bottom, so w3/w4 go to boxes 7/8
+            // and w5/w6 to boxes 5/6.
+            mainWindow.parts.GetLabelSize(labelNo, out int w1, out int w2, out int w3, out int w4, out int w5, out int w6);
+            width1.Value = w1;
+            width2.Value = w2;
+            intUpDown5.Value = w5;
+            intUpDown6.Value = w6;
+            intUpDown7.Value = w3;
+            intUpDown8.Value = w4;
+            viewSize(w1, w2, w3, w4, w5, w6);
+
+            mainWindow.parts.GetLabeCutData(labelNo, out c1, out c2);
+            // The combo indexes are used directly as the stored cut-line style values.
+            comboBox1.SelectedIndex = c1;
+            comboBox2.SelectedIndex = c2;
+
+            interrupt = true;
+            mainWindow.ZoomRefresh();
+        }
+
+        /// <summary>
+        /// Shared by all six size boxes: width and height are clamped to 0..500, margins to 0..99,
+        /// and all six are written together.
+        /// </summary>
+        private void Integer1UpDown_ValueChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            if (mainWindow == null) { return; }
+            if (interrupt == false) { return; }
+
+            int w1 = GetUpDown(width1, 0, 500);
+            int w2 = GetUpDown(width2, 0, 500);
+            int w5 = GetUpDown(intUpDown5, 0, 99);
+            int w6 = GetUpDown(intUpDown6, 0, 99);
+            int w3 = GetUpDown(intUpDown7, 0, 99);
+            int w4 = GetUpDown(intUpDown8, 0, 99);
+
+            if (ww == w1 && hh == w2 && yt == w5 && yb == w6 && xl == w3 && xr == w4) { return; }
+            ww = w1;
+            hh = w2;
+            xl = w3;
+            xr = w4;
+            yt = w5;
+            yb = w6;
+            mainWindow.parts.SetLabelSize(labelNo, ww, hh, xl, xr, yt, yb);
+            viewSize(ww, hh, xl, xr, yt, yb);
+
+            mainWindow.LabelValueChanged();
+        }
+        private void comboBox1_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (mainWindow == null) { return; }
+            if (interrupt == false) { return; }
+
+            int n1 = comboBox1.SelectedIndex;
+            int n2 = comboBox2.SelectedIndex;
+
+            if(c1 == n1 && c2 == n2)
+            { return; }
+            c1 = n1;
+            c2 = n2;
+            mainWindow.parts.SetLabeCutData(labelNo, c1, c2);
+            mainWindow.LabelValueChanged();
+        }
+
+        /// <summary>
+        /// Sends the current values to the detail dialog. On OK the values are copied back with
+        /// events muted, so filling the controls doesn't store partial updates before the full set
+        /// is written.
+        /// </summary>
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+            if (mainWindow == null) { return; }
+            if (interrupt == false) { return; }
+
+            var mw = new MainWnd2_2_1();
+            mw.Owner = mainWindow;
+            mw.ww = ww;
+            mw.hh = hh;
+            mw.xl = xl;
+            mw.xr = xr;
+            mw.yt = yt;
+            mw.yb = yb;
+            mw.c1 = c1;
+            mw.c2 = c2;
+            mw.mainWindow = mainWindow;
+            if (mw.ShowDialog() == true)
+            {
+                interrupt = false;
+                ww = mw.ww;
+                hh = mw.hh;
+                xl = mw.xl;
+                xr = mw.xr;
+                yt = mw.yt;
+                yb = mw.yb;
+                c1 = mw.c1;
+                c2 = mw.c2;
+                width1.Value = ww;
+                width2.Value = hh;
+                intUpDown5.Value = yt;
+                intUpDown6.Value = yb;
+                intUpDown7.Value = xl;
+                intUpDown8.Value = xr;
+                mainWindow.parts.SetLabelSize(labelNo, ww, hh, xl, xr, yt, yb);
+                viewSize(ww, hh, xl, xr, yt, yb);
+                comboBox1.SelectedIndex = c1;
+                comboBox2.SelectedIndex = c2;
+                mainWindow.parts.SetLabeCutData(labelNo, mw.c1, mw.c2);
+                interrupt = true;
+                mainWindow.LabelValueChanged();
+            }
+        }
+
+        /// <summary>
+        /// Shows the inner size after the margins. For example, width 90 with left 5 and right 5
+        /// shows "(80)". It stays blank when both margins on that axis are zero.
+        /// </summary>
+        private void viewSize(int ww, int hh, int xl, int xr, int yt, int yb)
+        {
+            if (xl + xr != 0) { label1.Content = "(" + (ww - (xl + xr)).ToString() + ")"; }
+            else { label1.Content = ""; }
+
+            if (yt + yb != 0) { label2.Content = "(" + (hh - (yt + yb)).ToString() + ")"; }
+            else { label2.Content = ""; }
+        }
+
+        private int GetUpDown(Xceed.Wpf.Toolkit.IntegerUpDown iUpDown, int iMin, int iMax)
+        {
+            if (iUpDown.Value == null) { iUpDown.Value = 0; }
+            if (iUpDown.Value < iMin) { iUpDown.Value = iMin; }
+            if (iUpDown.Value > iMax) { iUpDown.Value = iMax; }
+            return (int)iUpDown.Value;
+        }
+    }
+}

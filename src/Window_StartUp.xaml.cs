@@ -1,0 +1,29 @@
+using System.Windows;
+
+namespace 名札クリエーター
+{
+    public partial class Window_StartUp : Window
+    {
+        public bool b範囲内;
+        public MainWindow mainWindw;
+
+        public Window_StartUp()
+        {
+            InitializeComponent();
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+        }
+
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+            // Closing the window any other way makes ShowDialog return false.
+            DialogResult = true;
+        }
+
+        private void Hyperlink_Click(object sender, RoutedEventArgs e)
+        {
+        }
+    }
+}
