@@ -5,8 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Markup;
 using System.Windows.Xps;
 using System.Windows.Xps.Packaging;
-using Gma.QrCodeNet.Encoding;
-using WaterTrans.TypeLoader;
 using Xceed.Wpf.Toolkit;
 using Xceed.Wpf.Toolkit.Primitives;
 

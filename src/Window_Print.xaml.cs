@@ -118,6 +118,24 @@ namespace 名札クリエーター
             e.Handled = true;  //処理終了
         }
 
+        private void CommandBinding_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            try
+            {
+                // Prints the document shown, page size as laid out, on the printer the user picks.
+                PrintDialog dlg = new PrintDialog();
+                if (dlg.ShowDialog() == true)
+                {
+                    dlg.PrintDocument(docViewer.Document.DocumentPaginator, "ラベル");
+                }
+            }
+            catch (Exception err)
+            {
+                MessageBox.Show(err.Message, "FF303", MessageBoxButton.OK, MessageBoxImage.Stop);
+            }
+            e.Handled = true;
+        }
+
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             string szPosition;

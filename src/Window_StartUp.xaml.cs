@@ -14,6 +14,8 @@ namespace 名札クリエーター
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
+            label1.Content = "ライセンスキーが登録されていません。\n" +
+                "ライセンスキーはメニューの「オプション」で入力してください。";
         }
 
         private void Button_Click(object sender, RoutedEventArgs e)
