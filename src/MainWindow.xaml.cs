@@ -145,6 +145,7 @@ namespace 名札クリエーター
                 //注意：parts.Load()実行後に実施
                 CurrentLabelNo = 0;
                 tab.SelectedIndex = 0;
+                LabelValueChanged();
                 mainWnd2.tab.SelectedIndex = 0;
                 currentFileName = "";
                 this.Title = "名札";
@@ -881,6 +882,7 @@ namespace 名札クリエーター
                 // sheet size read above does not set it.
                 panel.canvas1.Width = SheetClass.MillitoDot(nX);
                 panel.canvas1.Height = SheetClass.MillitoDot(nY);
+                ZoomRefresh();
 
                 string color = parts.GetSheetColor();
                 Brush myBrush = GetBrush(color);
@@ -983,10 +985,10 @@ namespace 名札クリエーター
         //-----------------------------------------------------
         public void ZoomRefresh()
         {
-            // Writing the same value back is meant to redraw the view at the current zoom after
-            // the canvas size has changed.
+            // Writing the slider's own value back raises no ValueChanged, so the view is sized from
+            // the canvas height at the current zoom by the slider's handler itself.
             double _v = zoomSlider1.Value;
-            zoomSlider1.Value = _v;
+            ZoomSlider1_ValueChanged(zoomSlider1, new RoutedPropertyChangedEventArgs<double>(_v, _v));
         }
         //-----------------------------------------------------
         public static void PerformClick(UIElement element)

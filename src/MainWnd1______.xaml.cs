@@ -227,7 +227,7 @@ namespace 名札クリエーター
                     if (guidLine == 5) step = SheetClass.MillitoDot(10);
 
                     yy = step;
-                    while (yy < canvas1.Height - (xr + xl))
+                    while (yy < canvas1.Height - (yt + yb))
                     {
                         CreateLine(xl, xwd - (xl + xr) + xl, yy + yt, yy + yt, 0.2, 5);
                         yy += step;
@@ -235,7 +235,7 @@ namespace 名札クリエーター
                     xx = step;
                     while (xx < canvas1.Width - (xl + xr))
                     {
-                        CreateLine(xx + xl, xx + xl, yt, canvas1.Height - (yt + yb) + xl, 0.2, 5);
+                        CreateLine(xx + xl, xx + xl, yt, canvas1.Height - (yt + yb) + yt, 0.2, 5);
                         xx += step;
                     }
                 }
