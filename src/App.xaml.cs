@@ -53,12 +53,17 @@ namespace 名札クリエーター
             foreach (Process checkProcess in Process.GetProcessesByName(curProcess.ProcessName))
             {
                 // Matching the name is not enough. The module path must also match, ignoring case,
-                // so a copy in another folder runs on its own.
-                if (checkProcess.Id != curProcess.Id &&
-                    string.Compare(checkProcess.MainModule.FileName, curProcess.MainModule.FileName, true) == 0)
+                // so a copy in another folder runs on its own. A process whose module can't be read
+                // (another user's) is not this copy and is passed over.
+                try
                 {
-                    return checkProcess;
+                    if (checkProcess.Id != curProcess.Id &&
+                        string.Compare(checkProcess.MainModule.FileName, curProcess.MainModule.FileName, true) == 0)
+                    {
+                        return checkProcess;
+                    }
                 }
+                catch (System.ComponentModel.Win32Exception) { }
             }
             return null;
         }

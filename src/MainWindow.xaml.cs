@@ -102,9 +102,9 @@ namespace 名札クリエーター
             }
             catch (Exception Ex)
             {
-                // Only the exception's Data dictionary is shown, with a code in brackets. Each
-                // catch in this class uses its own code so the failing step can be found.
-                MessageBox.Show(" [FFF1] " + Ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                // The exception's message is shown, with a code in brackets. Each catch in this
+                // class uses its own code so the failing step can be found.
+                MessageBox.Show(" [FFF1] " + Ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
         //-----------------------------------------------------
@@ -152,7 +152,7 @@ namespace 名札クリエーター
             }
             catch (Exception Ex)
             {
-                MessageBox.Show(" [FF80] " + Ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF80] " + Ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
         //-----------------------------------------------------
@@ -192,7 +192,7 @@ namespace 名札クリエーター
                 }
                 catch (Exception Ex)
                 {
-                    MessageBox.Show(" [FF81] " + Ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                    MessageBox.Show(" [FF81] " + Ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             }
         }
@@ -254,7 +254,7 @@ namespace 名札クリエーター
             }
             catch (Exception Ex)
             {
-                MessageBox.Show(" [FF82] " + Ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF82] " + Ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             // With no such part, the current file's name is offered instead. That is empty for a
             // layout never saved.
@@ -305,7 +305,7 @@ namespace 名札クリエーター
             }
             catch (Exception Ex)
             {
-                MessageBox.Show(" [FF10] " + Ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF10] " + Ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -342,7 +342,7 @@ namespace 名札クリエーター
             }
             catch (Exception Ex)
             {
-                MessageBox.Show(" [FF11] " + Ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF11] " + Ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
         //-----------------------------------------------------
@@ -382,7 +382,7 @@ namespace 名札クリエーター
             }
             catch (Exception Ex)
             {
-                MessageBox.Show(" [FF12] " + Ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF12] " + Ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             return nTab;
         }
@@ -434,7 +434,7 @@ namespace 名札クリエーター
             }
             catch (Exception Ex)
             {
-                MessageBox.Show(" [FF13] " + Ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF13] " + Ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
         //-----------------------------------------------------
@@ -461,7 +461,7 @@ namespace 名札クリエーター
             }
             catch (Exception Ex)
             {
-                MessageBox.Show(" [FF14] " + Ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF14] " + Ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
         private void LabelTabMenu1_Click(object sender, RoutedEventArgs e)
@@ -543,7 +543,7 @@ namespace 名札クリエーター
                     //ラベルの最大値
                     parts.GetSheetSize(out nX, out nWide, out nMargin);
                     parts.GetSheetMarginSize(out nX, out nY, out nMargin, out nYm);
-                    nWide = nWide - (nX + nY);
+                    nWide = nWide - (nY + nMargin);
                     //ラベルの個数分引く
                     parts.GetLabelSize(0, out nX, out nY);
                     nWide = nWide - nX * tab.Items.Count;
@@ -560,7 +560,7 @@ namespace 名札クリエーター
                     //ラベルの最大値
                     parts.GetSheetSize(out nX, out nY, out nHight);
                     parts.GetSheetMarginSize(out nX, out nY, out nMargin, out nYm);
-                    nHight = nHight - (nMargin + nYm);
+                    nHight = nHight - (nX + nYm);
                     //ラベルの個数分引く
                     parts.GetLabelSize(0, out nXm, out nY);
                     nHight = nHight - nY * tab.Items.Count;
@@ -572,7 +572,7 @@ namespace 名札クリエーター
             }
             catch (Exception Ex)
             {
-                MessageBox.Show(" [FF15] " + Ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF15] " + Ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
         //-----------------------------------------------------
@@ -597,7 +597,7 @@ namespace 名札クリエーター
             }
             catch (Exception Ex)
             {
-                MessageBox.Show(" [FF16] " + Ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF16] " + Ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
         //-----------------------------------------------------
@@ -626,7 +626,7 @@ namespace 名札クリエーター
             }
             catch (Exception Ex)
             {
-                MessageBox.Show(" [FF17] " + Ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF17] " + Ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             return -1;
         }
@@ -854,7 +854,7 @@ namespace 名札クリエーター
             }
             catch (Exception Ex)
             {
-                MessageBox.Show(" [FFF4] " + Ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FFF4] " + Ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
         //-----------------------------------------------------
@@ -892,7 +892,7 @@ namespace 名札クリエーター
             }
             catch (Exception Ex)
             {
-                MessageBox.Show(" [FFF5] " + Ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FFF5] " + Ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -916,7 +916,7 @@ namespace 名札クリエーター
             }
             catch (Exception Ex)
             {
-                MessageBox.Show(" [FFF6] " + Ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FFF6] " + Ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
         //-----------------------------------------------------
@@ -938,7 +938,7 @@ namespace 名札クリエーター
             }
             catch (Exception Ex)
             {
-                MessageBox.Show(" [FFF7] " + Ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FFF7] " + Ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
         //-----------------------------------------------------
@@ -979,7 +979,7 @@ namespace 名札クリエーター
             }
             catch (Exception Ex)
             {
-                MessageBox.Show(" [FFF9] " + Ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FFF9] " + Ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
         //-----------------------------------------------------

@@ -107,7 +107,7 @@ namespace 名札クリエーター
             }
             catch (Exception err)
             {
-                MessageBox.Show(" [FF41] " + err.Data.ToString(), "Error Message ",
+                MessageBox.Show(" [FF41] " + err.Message, "Error Message ",
                    MessageBoxButton.OK, MessageBoxImage.Stop);
             }
         }
@@ -242,7 +242,7 @@ namespace 名札クリエーター
             }
             catch (Exception err)
             {
-                MessageBox.Show(" [FF42] " + err.Data.ToString(), "Error Message ",
+                MessageBox.Show(" [FF42] " + err.Message, "Error Message ",
                  MessageBoxButton.OK, MessageBoxImage.Stop);
             }
         }
@@ -449,7 +449,7 @@ namespace 名札クリエーター
             }
             catch (Exception err)
             {
-                MessageBox.Show(" [FF44] " + err.Data.ToString(), "Error Message ",
+                MessageBox.Show(" [FF44] " + err.Message, "Error Message ",
                   MessageBoxButton.OK, MessageBoxImage.Stop);
             }
             return;
@@ -505,7 +505,7 @@ namespace 名札クリエーター
             }
             catch (Exception err)
             {
-                MessageBox.Show(" [FF46] " + err.Data.ToString(), "Error Message ",
+                MessageBox.Show(" [FF46] " + err.Message, "Error Message ",
                   MessageBoxButton.OK, MessageBoxImage.Stop);
 
             }
@@ -625,7 +625,7 @@ namespace 名札クリエーター
             }
             catch (Exception err)
             {
-                MessageBox.Show(" [FF48] " + err.Data.ToString(), "Error Message ",
+                MessageBox.Show(" [FF48] " + err.Message, "Error Message ",
                    MessageBoxButton.OK, MessageBoxImage.Stop);
 
             }
@@ -692,7 +692,7 @@ namespace 名札クリエーター
             }
             catch (Exception err)
             {
-                MessageBox.Show(" [FF4A] " + err.Data.ToString(), "Error Message ",
+                MessageBox.Show(" [FF4A] " + err.Message, "Error Message ",
                   MessageBoxButton.OK, MessageBoxImage.Stop);
 
 
@@ -736,7 +736,7 @@ namespace 名札クリエーター
             }
             catch (Exception err)
             {
-                MessageBox.Show(" [FF4B] " + err.Data.ToString(), "Error Message ",
+                MessageBox.Show(" [FF4B] " + err.Message, "Error Message ",
                   MessageBoxButton.OK, MessageBoxImage.Stop);
             }
             return;
@@ -776,7 +776,7 @@ namespace 名札クリエーター
                     }
                     catch (Exception err)
                     {
-                        MessageBox.Show(" [FF4C] " + err.Data.ToString(), "Error Message ",
+                        MessageBox.Show(" [FF4C] " + err.Message, "Error Message ",
                           MessageBoxButton.OK, MessageBoxImage.Stop);
 
                         continue;

@@ -86,11 +86,13 @@ namespace 名札クリエーター
                 color1.SelectColor(c);
                 string c2 = mainWindow.parts.GetGuidLineColor();
                 color2.SelectColor(c2);
+                colorName1 = c;
+                colorName2 = c2;
 
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FF30] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF30] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             // Reset after the catch as well, so an error while loading doesn't leave the panel
             // ignoring all user input.
@@ -138,7 +140,7 @@ namespace 名札クリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FF32] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF32] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             interrupt = true;
             // Runs after interrupt is restored, and even after an error, so the preview always
@@ -169,7 +171,7 @@ namespace 名札クリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FF34] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF34] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
         /// <summary>
@@ -199,7 +201,7 @@ namespace 名札クリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FF33] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF33] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
         /// <summary>
@@ -224,7 +226,7 @@ namespace 名札クリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FF35] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF35] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 

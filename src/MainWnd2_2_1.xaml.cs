@@ -53,7 +53,7 @@ namespace 名札クリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FFA1] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FFA1] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -89,7 +89,7 @@ namespace 名札クリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FFA2] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FFA2] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 

@@ -32,8 +32,8 @@ namespace 名札クリエーター
             comboBox1.Focus();
         }
         /// <summary>
-        /// Loads one label's settings into the controls. The cached fields are not filled here, so
-        /// the first user edit always differs from the cache and writes all six values.
+        /// Loads one label's settings into the controls and the cached fields, so a later edit or
+        /// the detail dialog starts from this label's values.
         /// </summary>
         public void DataSet()
         {
@@ -43,6 +43,7 @@ namespace 名札クリエーター
             // The out order is width, height, left, right, top, bottom, so w3/w4 go to boxes 7/8
             // and w5/w6 to boxes 5/6.
             mainWindow.parts.GetLabelSize(labelNo, out int w1, out int w2, out int w3, out int w4, out int w5, out int w6);
+            ww = w1; hh = w2; xl = w3; xr = w4; yt = w5; yb = w6;
             width1.Value = w1;
             width2.Value = w2;
             intUpDown5.Value = w5;

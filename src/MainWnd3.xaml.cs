@@ -68,7 +68,7 @@ namespace 名札クリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FF50] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF50] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             interrupt = true;
         }
@@ -95,7 +95,7 @@ namespace 名札クリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FF51] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF51] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             interrupt = true;
         }
@@ -122,7 +122,7 @@ namespace 名札クリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FF52] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF52] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -141,7 +141,7 @@ namespace 名札クリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FF53] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF53] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             interrupt = keep;
         }
@@ -339,7 +339,7 @@ namespace 名札クリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FF54] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF54] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             interrupt = true;
         }
@@ -379,7 +379,7 @@ namespace 名札クリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [" + code + "] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [" + code + "] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -393,7 +393,7 @@ namespace 名札クリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FF55] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF55] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -482,7 +482,7 @@ namespace 名札クリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FF5D] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF5D] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
     }

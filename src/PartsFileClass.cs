@@ -421,7 +421,7 @@ namespace 名札クリエーター
             if (! CheckRange(labelNo)) { return; }
 
             int xmax = PartsData.GetLength(0);
-            for (int ix = labelNo; ix < xmax - 2; ix++)
+            for (int ix = labelNo; ix < xmax - 1; ix++)
             {
                 LabelMove(ix + 1, ix);
                 if ( PartsData[ix, 0, 0] == "" ) { return; }

@@ -149,7 +149,7 @@ namespace 名札クリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FF90] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF90] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
     }

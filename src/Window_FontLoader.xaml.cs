@@ -37,7 +37,7 @@ namespace 名札クリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FFA0] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FFA0] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             Close();
         }

@@ -58,6 +58,20 @@ namespace 名札クリエーター.Tests
         }
 
         [Fact]
+        public void DeleteLabel_WithEverySlotInUse_TheLastLabelMovesUpToo()
+        {
+            var p = NewLayout();
+            int last = p.GetLabelLength() - 1;
+            while (LabelCount(p) <= last) TabAdd(p, -1);
+            p.InsertPartsType(last, 43);
+
+            p.LabelDelete(0);
+            Assert.Equal(last, LabelCount(p));
+            Assert.Equal("43", Types(p, last - 1));
+            Assert.False(p.LabelExistCheck(last));
+        }
+
+        [Fact]
         public void SheetSettings_AreKept()
         {
             var p = NewLayout();
