@@ -1,12 +1,4 @@
-using System.IO.IsolatedStorage;
-using System.Resources;
-using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Markup;
-using System.Windows.Xps;
-using System.Windows.Xps.Packaging;
-using Xceed.Wpf.Toolkit;
-using Xceed.Wpf.Toolkit.Primitives;
 
 namespace 名札クリエーター
 {

@@ -1,8 +1,6 @@
 using System;
-using System.Data;
 using System.Windows;
 using System.Windows.Controls;
-using Xceed.Wpf.Toolkit.Primitives;
 
 namespace 名札クリエーター
 {

@@ -1,5 +1,3 @@
-using Xceed.Wpf.Toolkit.Primitives;
-using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,4 +1,3 @@
-using System.Windows.Media;
 using System.Windows.Shapes;
 
 namespace 名札クリエーター

@@ -4,8 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Markup;
-using System.Windows.Documents.Serialization;
-using System.Windows.Xps.Serialization;
 
 namespace 名札クリエーター
 {
