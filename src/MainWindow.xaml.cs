@@ -842,8 +842,7 @@ namespace 名札クリエーター
                 tab.SelectedIndex = 0;
 
                 //ズーム値の復元
-                double zoomVlue = setting.GetDoubleValue("zoom", "100");
-                zoomSlider1.Value = zoomVlue;
+                zoomSlider1.Value = setting.GetDoubleValue("zoom", "100");
                 // Loading the last work and setting the zoom are not user edits, so the change
                 // flag is cleared again.
                 modifyFlag = false;
@@ -857,8 +856,7 @@ namespace 名札クリエーター
         private void Window_Closed(object sender, EventArgs e)
         {
             //ズーム値の保存
-            double zoomVlue = zoomSlider1.Value;
-            setting.SetValue("zoom", zoomVlue);
+            setting.SetValue("zoom", zoomSlider1.Value);
             //セッティング保存
             setting.Save("");
             //前回の作業を保存する
@@ -949,12 +947,6 @@ namespace 名札クリエーター
                     return;
                 }
                 modifyFlag = true;
-
-                //描画中のスクロールバーの位置を取得する
-                Double vViewScale = scrollview.VerticalOffset / scrollview.ActualHeight;     //スクロールバーの割合
-                Double nHeight = panel.canvas1.Height;                                       //Viewの高さ
-                // These scroll values are computed but not used below.
-                Double vsPixcel = scrollview.VerticalOffset / (zoomSlider1.Value / 100);    //部品を追加したときのスクロール位置(mm単位)
 
                 //選択用部品の確保
                 parts.InsertPartsType(CurrentLabelNo, type);

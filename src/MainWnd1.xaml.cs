@@ -435,7 +435,7 @@ namespace 名札クリエーター
                 ((UserControl)ctrlPtr[no]).Width = ww;
                 ((UserControl)ctrlPtr[no]).Height = wh;
 
-                ((UserControl)ctrlPtr[no]).MouseDown += new System.Windows.Input.MouseButtonEventHandler(Parts_MouseDown);
+                ((UserControl)ctrlPtr[no]).MouseDown += Parts_MouseDown;
 
 
                 // The control goes onto the canvas first and is positioned afterwards with

@@ -105,7 +105,6 @@ namespace 名札クリエーター
             if (mainWindow == null) { return; }
             if (interrupt == false) { return; }
 
-            int n = comboBox1.SelectedIndex;
             SheetType a = (SheetType)comboBox1.SelectedItem;
             // Reselecting the current size does nothing, which avoids an extra store and redraw.
             if (sheetNo == a.ID) { return; }

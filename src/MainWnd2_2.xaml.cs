@@ -38,17 +38,16 @@ namespace 名札クリエーター
             if (mainWindow == null) { return; }
 
             interrupt = false;
-            // The out order is width, height, left, right, top, bottom, so w3/w4 go to boxes 7/8
-            // and w5/w6 to boxes 5/6.
-            mainWindow.parts.GetLabelSize(labelNo, out int w1, out int w2, out int w3, out int w4, out int w5, out int w6);
-            ww = w1; hh = w2; xl = w3; xr = w4; yt = w5; yb = w6;
-            width1.Value = w1;
-            width2.Value = w2;
-            intUpDown5.Value = w5;
-            intUpDown6.Value = w6;
-            intUpDown7.Value = w3;
-            intUpDown8.Value = w4;
-            viewSize(w1, w2, w3, w4, w5, w6);
+            // The out order is width, height, left, right, top, bottom; boxes 5/6 hold top and
+            // bottom, 7/8 left and right.
+            mainWindow.parts.GetLabelSize(labelNo, out ww, out hh, out xl, out xr, out yt, out yb);
+            width1.Value = ww;
+            width2.Value = hh;
+            intUpDown5.Value = yt;
+            intUpDown6.Value = yb;
+            intUpDown7.Value = xl;
+            intUpDown8.Value = xr;
+            viewSize(ww, hh, xl, xr, yt, yb);
 
             mainWindow.parts.GetLabeCutData(labelNo, out c1, out c2);
             // The combo indexes are used directly as the stored cut-line style values.

@@ -70,15 +70,9 @@ namespace 名札クリエーター
             PartsDataClear();
             SheetInfoClear();
 
-            int sw;
-            int hw;
-            int no;
-            GetSheetSize(out no, out hw, out sw);
+            GetSheetSize(out _, out _, out _);
 
-            int ss;
-            int se;
-            int sn;
-            GetLabelSize(0, out sn, out se, out ss, out ss, out ss, out ss);
+            GetLabelSize(0, out _, out _, out _, out _, out _, out _);
         }
         /// <summary>
         /// A missing file is not an error. It starts an empty design and returns true.

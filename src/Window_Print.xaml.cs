@@ -14,7 +14,6 @@ namespace 名札クリエーター
         /// settings from it.
         /// </summary>
         public MainWindow mainWindow;
-        int sheetNo;
         int sheetWidth;
         int sheetHight;
 
@@ -31,7 +30,7 @@ namespace 名札クリエーター
             // An empty "DV位置" means no placement was saved, so the default position is kept.
             if (szPosition != "") { Win32API.SetWindowPlacement(this, szPosition); }
             //Zoom
-            docViewer.Zoom = (double)mainWindow.setting.GetDoubleValue("DVZoom", "100.0");            
+            docViewer.Zoom = mainWindow.setting.GetDoubleValue("DVZoom", "100.0");            
         }
 
 
@@ -43,7 +42,7 @@ namespace 名札クリエーター
         private void CreateImage()
         {
             Window_Print10 winDialog1;
-            mainWindow.parts.GetSheetSize(out sheetNo, out sheetWidth, out sheetHight);
+            mainWindow.parts.GetSheetSize(out _, out sheetWidth, out sheetHight);
             winDialog1 = new Window_Print10
             {
                 mainWindow = mainWindow,

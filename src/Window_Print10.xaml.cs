@@ -274,8 +274,8 @@ namespace 名札クリエーター
         //#### Item1～
         public void CreateParts(int labelNo, int partsNo, int partsType, double offsetW, double offsetH)
         {
-            double x = 0;
-            double y = 0;
+            double x;
+            double y;
             double w;
             double h;
 
