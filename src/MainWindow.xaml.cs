@@ -525,7 +525,7 @@ namespace 名札クリエーター
                 tab.SelectedIndex = TabNext;
                 //プロパティウィンドウ切り替え
                 mainWnd2.tab.SelectedIndex = 1;
-                int nWide = 0, nHight = 0, nMargin = 0, nX = 0, nY = 0, nXm = 0, nYm = 0;
+                int nWide, nHight, nTop, nLeft, nRight, nBottom, nLabelW, nLabelH;
                 int nCutV, nCutH;
                 //カットマークの向きにより、ラベルがシートに収まるかを判断する
                 parts.GetLabeCutData(TabNext, out nCutV, out nCutH);
@@ -537,12 +537,12 @@ namespace 名札クリエーター
                 if (nCutH == 0)
                 {
                     //ラベルの最大値
-                    parts.GetSheetSize(out nX, out nWide, out nMargin);
-                    parts.GetSheetMarginSize(out nX, out nY, out nMargin, out nYm);
-                    nWide = nWide - (nY + nMargin);
+                    parts.GetSheetSize(out _, out nWide, out _);
+                    parts.GetSheetMarginSize(out nTop, out nLeft, out nRight, out nBottom);
+                    nWide = nWide - (nLeft + nRight);
                     //ラベルの個数分引く
-                    parts.GetLabelSize(0, out nX, out nY);
-                    nWide = nWide - nX * tab.Items.Count;
+                    parts.GetLabelSize(0, out nLabelW, out nLabelH);
+                    nWide = nWide - nLabelW * tab.Items.Count;
                     if (nWide < 0)
                     {
                         // The label has already been added when this warning shows, so the warning
@@ -554,12 +554,12 @@ namespace 名札クリエーター
                 else
                 {
                     //ラベルの最大値
-                    parts.GetSheetSize(out nX, out nY, out nHight);
-                    parts.GetSheetMarginSize(out nX, out nY, out nMargin, out nYm);
-                    nHight = nHight - (nX + nYm);
+                    parts.GetSheetSize(out _, out _, out nHight);
+                    parts.GetSheetMarginSize(out nTop, out nLeft, out nRight, out nBottom);
+                    nHight = nHight - (nTop + nBottom);
                     //ラベルの個数分引く
-                    parts.GetLabelSize(0, out nXm, out nY);
-                    nHight = nHight - nY * tab.Items.Count;
+                    parts.GetLabelSize(0, out nLabelW, out nLabelH);
+                    nHight = nHight - nLabelH * tab.Items.Count;
                     if (nHight < 0)
                     {
                         MessageBox.Show("ラベルがシートからはみ出します。", "ラベル追加", MessageBoxButton.OK, MessageBoxImage.Information);

@@ -116,8 +116,7 @@ namespace 名札クリエーター
         //====================
         public void OutLine()
         {
-            int l_wd, r_wd, t_wd, b_wd, l_ht, r_ht;
-            int s_wd, s_ht, s_mode;
+            int labelWidth, labelHeight, marginLeft, marginRight, marginTop, marginBottom;
             int cutline, cutmode;
             double w;
             double xwd, xl, xr, yt, yb;
@@ -125,15 +124,15 @@ namespace 名札クリエーター
 
             try
             {
-                mainWindow.parts.GetLabelSize(labelNo, out l_wd, out r_wd, out t_wd, out b_wd, out l_ht, out r_ht);
+                mainWindow.parts.GetLabelSize(labelNo, out labelWidth, out labelHeight, out marginLeft, out marginRight, out marginTop, out marginBottom);
 
-                xwd = SheetClass.MillitoDot(l_wd);                // ラベル幅
-                xl = SheetClass.MillitoDot(t_wd);                 // 左余白
-                xr = SheetClass.MillitoDot(b_wd);                 // 右余白
-                yt = SheetClass.MillitoDot(l_ht);                 // 上余白
-                yb = SheetClass.MillitoDot(r_ht);                 // 下余白
+                xwd = SheetClass.MillitoDot(labelWidth);          // ラベル幅
+                xl = SheetClass.MillitoDot(marginLeft);           // 左余白
+                xr = SheetClass.MillitoDot(marginRight);          // 右余白
+                yt = SheetClass.MillitoDot(marginTop);            // 上余白
+                yb = SheetClass.MillitoDot(marginBottom);         // 下余白
 
-                mainWindow.parts.GetSheetSize(out s_wd, out s_ht, out s_mode);
+                mainWindow.parts.GetSheetSize(out _, out _, out _);
 
                 // ガイド線の色
                 string color = mainWindow.parts.GetGuidLineColor();
@@ -152,9 +151,9 @@ namespace 名札クリエーター
                 CreateRect(xl, yt, xwd - (xl + xr), canvas1.Height - (yt + yb), 1, 0, Brushes.Gray);
 
                 // サイズ表示
-                CreateText(l_wd.ToString() + "mm", (xwd - 100) / 2, -20, 100, TextAlignment.Center);
+                CreateText(labelWidth.ToString() + "mm", (xwd - 100) / 2, -20, 100, TextAlignment.Center);
                 // Vertical height caption, 16 to the right of the label and centred on its height.
-                CreateTextVt(r_wd.ToString() + "mm", xwd + 16, (canvas1.Height - 100) / 2 + yt, 100, TextAlignment.Center);
+                CreateTextVt(labelHeight.ToString() + "mm", xwd + 16, (canvas1.Height - 100) / 2 + yt, 100, TextAlignment.Center);
 
                 // カットライン
                 if (cutline == 0)
@@ -718,11 +717,11 @@ namespace 名札クリエーター
 
 
                 int ptype = mainWindow.parts.GetPartsType(labelNo, thumbSel);
-                // A QR code part (type 11) is only repainted; image and text types go through
+                // A line part (type 11) is only repainted; image and text types go through
                 // PartsPaint, which can also resize them.
                 if (ptype == 11)
                 {
-                    // QRコードパーツ
+                    // 直線パーツ
                     if (ctrlPtr[thumbSel] == null) return;
                     var ctl = (IPartsUnitInterface)ctrlPtr[thumbSel];               
                     ctl.Paint();

@@ -20,10 +20,10 @@ namespace 名札クリエーター
         private int sheetNo;
         private int sheetW;
         private int sheetH;
-        private int margin1;
-        private int margin2;
-        private int margin3;
-        private int margin4;
+        private int marginTop;
+        private int marginLeft;
+        private int marginRight;
+        private int marginBottom;
 
         private string colorName1;
         private string colorName2;
@@ -74,11 +74,11 @@ namespace 名札クリエーター
                         intUpDown2.IsEnabled = true;
                     }
                 }
-                mainWindow.parts.GetSheetMarginSize(out margin1, out margin2, out margin3, out margin4);
-                intUpDown5.Value = margin1;
-                intUpDown6.Value = margin2;
-                intUpDown7.Value = margin3;
-                intUpDown8.Value = margin4;
+                mainWindow.parts.GetSheetMarginSize(out marginTop, out marginLeft, out marginRight, out marginBottom);
+                intUpDown5.Value = marginTop;
+                intUpDown6.Value = marginLeft;
+                intUpDown7.Value = marginRight;
+                intUpDown8.Value = marginBottom;
 
                 string c = mainWindow.parts.GetSheetColor();
                 color1.SelectColor(c);
@@ -182,18 +182,18 @@ namespace 名札クリエーター
 
             try
             {
-                int m1 = GetUpDown(intUpDown5, 0, 99);
-                int m2 = GetUpDown(intUpDown6, 0, 99);
-                int m3 = GetUpDown(intUpDown7, 0, 99);
-                int m4 = GetUpDown(intUpDown8, 0, 99);
+                int top = GetUpDown(intUpDown5, 0, 99);
+                int left = GetUpDown(intUpDown6, 0, 99);
+                int right = GetUpDown(intUpDown7, 0, 99);
+                int bottom = GetUpDown(intUpDown8, 0, 99);
 
-                if (margin1 == m1 && margin2 == m2 && margin3 == m3 && margin4 == m4) { return; }
-                margin1 = m1;
-                margin2 = m2;
-                margin3 = m3;
-                margin4 = m4;
+                if (marginTop == top && marginLeft == left && marginRight == right && marginBottom == bottom) { return; }
+                marginTop = top;
+                marginLeft = left;
+                marginRight = right;
+                marginBottom = bottom;
 
-                mainWindow.parts.SetSheetMargnSize(margin1, margin2, margin3, margin4);
+                mainWindow.parts.SetSheetMargnSize(marginTop, marginLeft, marginRight, marginBottom);
                 mainWindow.LabelValueChanged();
             }
             catch (Exception ex)

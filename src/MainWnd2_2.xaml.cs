@@ -42,7 +42,7 @@ namespace 名札クリエーター
             // bottom, 7/8 left and right.
             mainWindow.parts.GetLabelSize(labelNo, out ww, out hh, out xl, out xr, out yt, out yb);
             width1.Value = ww;
-            width2.Value = hh;
+            height1.Value = hh;
             intUpDown5.Value = yt;
             intUpDown6.Value = yb;
             intUpDown7.Value = xl;
@@ -67,20 +67,20 @@ namespace 名札クリエーター
             if (mainWindow == null) { return; }
             if (interrupt == false) { return; }
 
-            int w1 = GetUpDown(width1, 0, 500);
-            int w2 = GetUpDown(width2, 0, 500);
-            int w5 = GetUpDown(intUpDown5, 0, 99);
-            int w6 = GetUpDown(intUpDown6, 0, 99);
-            int w3 = GetUpDown(intUpDown7, 0, 99);
-            int w4 = GetUpDown(intUpDown8, 0, 99);
+            int width = GetUpDown(width1, 0, 500);
+            int height = GetUpDown(height1, 0, 500);
+            int top = GetUpDown(intUpDown5, 0, 99);
+            int bottom = GetUpDown(intUpDown6, 0, 99);
+            int left = GetUpDown(intUpDown7, 0, 99);
+            int right = GetUpDown(intUpDown8, 0, 99);
 
-            if (ww == w1 && hh == w2 && yt == w5 && yb == w6 && xl == w3 && xr == w4) { return; }
-            ww = w1;
-            hh = w2;
-            xl = w3;
-            xr = w4;
-            yt = w5;
-            yb = w6;
+            if (ww == width && hh == height && yt == top && yb == bottom && xl == left && xr == right) { return; }
+            ww = width;
+            hh = height;
+            xl = left;
+            xr = right;
+            yt = top;
+            yb = bottom;
             mainWindow.parts.SetLabelSize(labelNo, ww, hh, xl, xr, yt, yb);
             viewSize(ww, hh, xl, xr, yt, yb);
 
@@ -135,7 +135,7 @@ namespace 名札クリエーター
                 c1 = mw.c1;
                 c2 = mw.c2;
                 width1.Value = ww;
-                width2.Value = hh;
+                height1.Value = hh;
                 intUpDown5.Value = yt;
                 intUpDown6.Value = yb;
                 intUpDown7.Value = xl;

@@ -18,7 +18,7 @@ namespace 名札クリエーター
         {
             textBox.Text = name;
             width1.Value = ww;
-            width2.Value = hh;
+            height1.Value = hh;
             intUpDown5.Value = xl;
             intUpDown6.Value = xr;
             intUpDown7.Value = yt;
@@ -51,7 +51,7 @@ namespace 名札クリエーター
             // Size is kept to 0..500 and each margin to 0..99, the same ranges the live preview
             // uses.
             ww = GetUpDown(width1,0,500);
-            hh = GetUpDown(width2, 0, 500);
+            hh = GetUpDown(height1, 0, 500);
 
             xl = GetUpDown(intUpDown5, 0, 99);
             xr = GetUpDown(intUpDown6, 0, 99);
@@ -70,7 +70,7 @@ namespace 名札クリエーター
         private void width_ValueChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
             int ww = GetUpDown(width1, 0, 500);
-            int hh = GetUpDown(width2, 0, 500);
+            int hh = GetUpDown(height1, 0, 500);
 
             int xl = GetUpDown(intUpDown5, 0, 99);
             int xr = GetUpDown(intUpDown6, 0, 99);

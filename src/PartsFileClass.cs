@@ -204,32 +204,32 @@ namespace 名札クリエーター
             SheetInfo[ix] = String.Format("{0},{1},{2}", no, ww, hh);
         }
 
-        public void GetSheetMarginSize(out int w1, out int w2, out int w3, out int w4)
+        public void GetSheetMarginSize(out int top, out int left, out int right, out int bottom)
         {
             int ix = 2;
-            w1 = 7;         //top
-            w2 = 7;         //left
-            w3 = 7;         //right
-            w4 = 7;         //bottom
+            top = 7;
+            left = 7;
+            right = 7;
+            bottom = 7;
 
             // Stored as "top,left,right,bottom", for example "7,7,7,7". Unset margins are written
             // back as defaults, the same as the sheet size.
             if (SheetInfo[ix] == "")
-            { SetSheetMargnSize(w1, w2, w3, w4); }
+            { SetSheetMargnSize(top, left, right, bottom); }
 
             string[] AA = SheetInfo[ix].Split(',');
             if (AA.Length >= 4)
             {
-                int.TryParse(AA[0], out w1);
-                int.TryParse(AA[1], out w2);
-                int.TryParse(AA[2], out w3);
-                int.TryParse(AA[3], out w4);
+                int.TryParse(AA[0], out top);
+                int.TryParse(AA[1], out left);
+                int.TryParse(AA[2], out right);
+                int.TryParse(AA[3], out bottom);
             }
         }
-        public void SetSheetMargnSize(int w1, int w2, int w3, int w4)
+        public void SetSheetMargnSize(int top, int left, int right, int bottom)
         {
             int ix = 2;
-            SheetInfo[ix] = String.Format("{0},{1},{2},{3}", w1, w2, w3, w4);
+            SheetInfo[ix] = String.Format("{0},{1},{2},{3}", top, left, right, bottom);
         }
 
         public string GetSheetColor()

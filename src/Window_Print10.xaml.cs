@@ -40,11 +40,11 @@ namespace 名札クリエーター
             lineBrush = mainWindow.GetBrush(szColorName);
 
             //用紙の方向で分別
-            mainWindow.parts.GetLabeCutData(0, out int i1, out int i2);
+            mainWindow.parts.GetLabeCutData(0, out _, out int direction);
 
             // Only the second value for label 0 chooses the layout. 0 places labels side by side,
             // and any other value stacks them.
-            if (i2 == 0) //横
+            if (direction == 0) //横
             {
                 printWW(tab_max); //横が基準
             }
@@ -61,7 +61,7 @@ namespace 名札クリエーター
             double offsetY;
             double x1, x2, y1, y2;
             double xx;
-            int i1, i3;
+            int cutLine, partsType;
             // Every label is placed using label 0's width and height.
             mainWindow.parts.GetLabelSize(0, out int w, out int h);
             // Example: w=90 and tab_max=3 give lWW=270. On a 297-wide sheet, offsetX is
@@ -78,7 +78,7 @@ namespace 名札クリエーター
 
             xx = offsetX;
 
-            mainWindow.parts.GetLabeCutData(0, out i1, out i3);
+            mainWindow.parts.GetLabeCutData(0, out cutLine, out _);
 
             // Marks go only between neighbouring labels, hence tab_max - 1, so one label gets none
             // here. The outer corners come from CutLine.
@@ -89,12 +89,12 @@ namespace 名札クリエーター
                 // Cut type 0 or 1 draws short ticks 20 outside the top and bottom edges. Type 2
                 // draws crosses on the edges. Any other value draws one dashed line that overruns
                 // both edges by 20.
-                if ((i1 == 0) || (i1 == 1))
+                if ((cutLine == 0) || (cutLine == 1))
                 {
                     CreateLine(xx, xx, y1, y1 - 20, 1, 0);
                     CreateLine(xx, xx, y2, y2 + 20, 1, 0);
                 }
-                else if (i1 == 2)
+                else if (cutLine == 2)
                 {
                     CreateLine(xx - 20, xx + 20, y1, y1, 1, 0);
                     CreateLine(xx, xx, y1, y1 + 20, 1, 0);
@@ -116,10 +116,10 @@ namespace 名札クリエーター
                 // type of 0 stops the loop and skips all lower-numbered parts of that label.
                 for (int i = mainWindow.parts.GetPartsCount(ii); i >= 1; i--)
                 {
-                    i3 = mainWindow.parts.GetPartsType(ii, i);
-                    if (i3 == 0) { break; }
+                    partsType = mainWindow.parts.GetPartsType(ii, i);
+                    if (partsType == 0) { break; }
 
-                    CreateParts(ii, i, i3, offsetX, offsetY);
+                    CreateParts(ii, i, partsType, offsetX, offsetY);
                 }
                 // The offset advances by one label, so each part's location stays relative to its
                 // own label.
@@ -135,7 +135,7 @@ namespace 名札クリエーター
             double offsetY;
             double x1, x2, y1, y2;
             double yy;
-            int i1, i3;
+            int cutLine, partsType;
             mainWindow.parts.GetLabelSize(0, out int w, out int h);
             int lWW = w;   //基準となる幅と高さ
             // This mirrors printWW, with labels stacked vertically and offsets advancing along Y.
@@ -150,17 +150,17 @@ namespace 名札クリエーター
 
             yy = offsetY;
 
-            mainWindow.parts.GetLabeCutData(0, out i1, out i3);
+            mainWindow.parts.GetLabeCutData(0, out cutLine, out _);
 
             for (int ii = 0; ii < tab_max - 1; ii++)  //カットラインの印刷
             {
                 yy += SheetClass.MillitoDot(h);
-                if ((i1 == 0) || (i1 == 1))
+                if ((cutLine == 0) || (cutLine == 1))
                 {
                     CreateLine(x1 - 20, x1, yy, yy, 1, 0);
                     CreateLine(x2, x2 + 20, yy, yy, 1, 0);
                 }
-                else if (i1 == 2)
+                else if (cutLine == 2)
                 {
                     CreateLine(x1, x1, yy - 20, yy + 20, 1, 0);
                     CreateLine(x1, x1 + 20, yy, yy, 1, 0);
@@ -180,10 +180,10 @@ namespace 名札クリエーター
 
                 for (int i = mainWindow.parts.GetPartsCount(ii); i >= 1; i--)
                 {
-                    i3 = mainWindow.parts.GetPartsType(ii, i);
-                    if (i3 == 0) { break; }
+                    partsType = mainWindow.parts.GetPartsType(ii, i);
+                    if (partsType == 0) { break; }
 
-                    CreateParts(ii, i, i3, offsetX, offsetY);
+                    CreateParts(ii, i, partsType, offsetX, offsetY);
                 }
                 offsetY += SheetClass.MillitoDot(h);
             }
